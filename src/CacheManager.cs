@@ -36,7 +36,7 @@ public class CacheManager : MonoBehaviour
 	/// Takes a free instance or instantiates a new one when the pool is empty, so pools grow
 	/// without limit. A prefab with no collection spawns nothing. Needs Start to have set manager.
 	/// </summary>
-	public static void Create(CacheableObject prefab, Vector3 position, Quaternion rotation, Object option)
+	public static void Create(CacheableObject prefab, Vector3 position, Quaternion rotation, Object option = null)
 	{
 		for(int c = 0 ; c < collectionsCount ; c++)
 		{

@@ -24,6 +24,14 @@ public class GUIButton : ScriptableObject
 		}
 	}
 	
+	public Vector2 center
+	{
+		get
+		{
+			return rect.center;
+		}
+	}
+	
 	/// <summary>
 	/// Corners are in screen space with y pointing up, so TLCorner.y is larger than DRCorner.y.
 	/// Init must run before IsTouch, since the corners start at zero.

@@ -1,0 +1,12 @@
+public enum GameState
+{
+	StartMenu,
+	StartDialog,
+	GameProcess,
+	GameMenu,
+	NewRecordDialog,
+	RecordsTable,
+	Tutorial,
+	Credits,
+	BadLicense
+}
