@@ -1,0 +1,102 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests
+{
+	/// <summary>A D fighter held still ahead of the player.</summary>
+	internal static Unit Enemy(float distance)
+	{
+		Unit enemy = Unit.units.First(u => u.command == Command.D && !u.isStatic);
+		enemy.GetComponent<AIFighter>().enabled = false;
+		enemy._transform.position = Player._transform.position + Player._transform.forward * distance;
+		enemy._rigidbody.velocity = Vector3.zero;
+		enemy._rigidbody.angularVelocity = Vector3.zero;
+		return enemy;
+	}
+
+	[Fact]
+	public void ControllerSteersThrustMovesJetsShowAndTheCameraFollowsAndBanks()
+	{
+		Game.Start();
+		Game.Play();
+		Vector3 start = Player._transform.position;
+		Game.Run("touch 300 210 50", "touch 440 210 50", "wait 0.9");
+		Assert.True(Player._unit._rigidbody.velocity.magnitude > 5);
+		Assert.True(Player._transform.position.z > start.z + 2);
+		Assert.True(Player._transform.forward.x > 0.3f);
+		Assert.True(Player._player.GetComponent<PlayerShipPhysics>().engineJets[0].alpha > 0.9f);
+		Assert.True(Vector3.Distance(CameraControl._transform.position, Player._transform.position) < 8);
+		Assert.True(Vector3.Angle(CameraControl._transform.up, Player._transform.up) > 1);
+	}
+
+	[Fact]
+	public void FireCostsAmmoAndDamagesTheUnitAheadForScore()
+	{
+		Game.Start();
+		Game.Play();
+		Unit enemy = Enemy(30);
+		Game.Run("touch 1770 150 10", "wait 0.5");
+		Assert.Equal(49, Player._cannon.ammoCount);
+		Assert.True(Game.Shows("hud text \"49\""));
+		Assert.True(enemy.health < 100);
+		Assert.Equal(100 - enemy.health, GameManager.playerScore, 2);
+	}
+
+	[Fact]
+	public void MissileAtTheLockCostsOneAndHitsTheLockedUnit()
+	{
+		Game.Start();
+		Game.Play();
+		Unit enemy = Enemy(40);
+		Game.Run("wait 0.2");
+		Assert.True(Game.Shows("hud lock_alarm"));
+		Game.Run("touch 1790 330", "wait 1.5");
+		Assert.Equal(4, Player._rocketLauncher.ammoCount);
+		Assert.True(enemy.destroyed);
+	}
+
+	[Fact]
+	public void ShieldQuartersDamageAndRunsOutAfterTenSeconds()
+	{
+		Game.Start();
+		Game.Play();
+		ForceSphere shield = Player._unit.forceSphere;
+		Game.Run("touch 1590 130", "wait 0.1");
+		Assert.True(shield.activated);
+		Player._unit.ApplyDamage(40, null);
+		Assert.Equal(100 - 40 * 0.25f * (0.5f + 0.5f / 16), Player._unit.health, 3);
+		Game.Run("wait 10");
+		Assert.False(shield.activated);
+	}
+
+	[Fact]
+	public void MenuButtonOpensTheGameMenuResumeAndNewGame()
+	{
+		Game.Start();
+		Game.Play();
+		Game.Run("touch 100 990", "wait 0.1");
+		Assert.True(Game.Shows("label \"GAME MENU\""));
+		Assert.Equal(0, Time.timeScale);
+		Game.Run("click RESUME");
+		Assert.Equal(GameState.GameProcess, GameManager.gameState);
+		Assert.Equal(1, Time.timeScale);
+		GameManager.playerScore = 120;
+		Game.Run("wait 1", "touch 100 990", "wait 0.1", "click NEW GAME");
+		Assert.Equal(0, GameManager.playerScore);
+		Assert.True(Game.Shows("label \"You are ready?!\""));
+		Game.Run("click GOOO!!!", "wait 1.2");
+		Assert.True(Game.Shows("hud text \"000000\""));
+	}
+
+	[Fact]
+	public void HudShowsScoreLevelCountsCrosshairAndMarkers()
+	{
+		Game.Start();
+		Game.Play();
+		var screen = Game.Screen();
+		foreach (string item in new[] { "text \"000000\"", "text \"01\"", "text \"50\"", "text \"05\"", "text \"3\"", "crosshair", "lock_frame", "marker_red", "marker_blue" })
+			Assert.Contains(screen, l => l.StartsWith("hud " + item));
+		Assert.DoesNotContain(screen, l => l.StartsWith("hud lock_alarm"));
+	}
+}
