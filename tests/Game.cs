@@ -53,6 +53,17 @@ static class Game
 		return Screen().Any(l => l.Contains(text));
 	}
 
+	public static GameObject Find(string name)
+	{
+		return SceneLoop.Objects.First(o => o.name == name);
+	}
+
+	/// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
+	public static void Until(Func<bool> condition, float seconds)
+	{
+		for (int f = 0; f < seconds * 50 && !condition(); f++) Host.Frame();
+	}
+
 	/// <summary>From the start menu into play, past the respawn's second.</summary>
 	public static void Play()
 	{
