@@ -172,12 +172,8 @@ namespace UnityEngine
 				Vector3 o = go.transform.position;
 				lines.Add(string.Format("hud {0} {1}", renderer.material == null ? "?" : renderer.material.name, new Rect(o.x + min.x, o.y + min.y, max.x - min.x, max.y - min.y)));
 			}
-			foreach (GameObject go in SceneLoop.Objects)
-			{
-				AudioSource source = go.asset || !go.activeInHierarchy ? null : go.GetComponent<AudioSource>();
-				if (source == null) continue;
+			foreach (AudioSource source in SceneLoop.Sources())
 				foreach (AudioClip clip in source.Playing()) lines.Add("sound " + clip.name);
-			}
 			return lines;
 		}
 

@@ -134,6 +134,16 @@ namespace UnityEngine
 			}
 		}
 
+		internal static IEnumerable<AudioSource> Sources()
+		{
+			foreach (GameObject go in objects)
+			{
+				if (go.asset || !go.activeInHierarchy) continue;
+				foreach (Component c in go.components)
+					if (c is AudioSource) yield return (AudioSource)c;
+			}
+		}
+
 		internal static void SendTrigger(GameObject go, Collider other)
 		{
 			foreach (Component c in go.components.ToArray())
@@ -187,11 +197,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in list)
 				if (b.guiMessage != null && b.started && Live(b)) b.guiMessage();
 
-			foreach (GameObject go in objects)
-			{
-				AudioSource source = go.asset ? null : go.GetComponent<AudioSource>();
-				if (source != null) source.Advance(Time.frameTime);
-			}
+			foreach (AudioSource source in Sources()) source.Advance(Time.frameTime);
 
 			if (Application.loadRequested)
 			{
