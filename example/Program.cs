@@ -107,27 +107,24 @@ public static class Program
 		return go;
 	}
 
-	static T Hud<T>(string material, Align align, Vector2 offset, Vector2 size) where T : ScriptableObject, new()
+	static GUIButton Button(string material, Align align, Vector2 offset, Vector2 size)
 	{
-		T asset = ScriptableObject.CreateInstance<T>();
-		asset.name = material;
-		if (asset is GUIButton)
-		{
-			GUIButton b = asset as GUIButton;
-			b.material = Art(material);
-			b.align = align;
-			b.offset = offset;
-			b.size = size;
-		}
-		else if (asset is MyGUIIcon)
-		{
-			MyGUIIcon i = asset as MyGUIIcon;
-			i.material = Art(material);
-			i.align = align;
-			i.offset = offset;
-			i.size = size;
-		}
-		return asset;
+		GUIButton button = ScriptableObject.CreateInstance<GUIButton>();
+		button.material = Art(material);
+		button.align = align;
+		button.offset = offset;
+		button.size = size;
+		return button;
+	}
+
+	static MyGUIIcon Icon(string material, Align align, Vector2 offset)
+	{
+		MyGUIIcon icon = ScriptableObject.CreateInstance<MyGUIIcon>();
+		icon.material = Art(material);
+		icon.align = align;
+		icon.offset = offset;
+		icon.size = new Vector2(40, 40);
+		return icon;
 	}
 
 	static GUILabel Label(Material font, Align align, Vector2 offset, float height)
@@ -252,11 +249,11 @@ public static class Program
 		game.menuBackground2 = new Texture2D(1920, 1080) { name = "menu_background2" };
 		game.playerScoreLabel = Label(font, Align.TopRight, new Vector2(20, 20), 40);
 		game.difficultyLevelLabel = Label(font, Align.TopLeft, new Vector2(250, 20), 40);
-		game.playerScoreIcon = Hud<MyGUIIcon>("icon_score", Align.TopRight, new Vector2(180, 20), new Vector2(40, 40));
-		game.difficultyLevelIcon = Hud<MyGUIIcon>("icon_level", Align.TopLeft, new Vector2(200, 20), new Vector2(40, 40));
-		game.cannonAmmoCountIcon = Hud<MyGUIIcon>("icon_ammo", Align.TopLeft, new Vector2(200, 80), new Vector2(40, 40));
-		game.rocketAmmoCountIcon = Hud<MyGUIIcon>("icon_missiles", Align.TopLeft, new Vector2(200, 140), new Vector2(40, 40));
-		game.livesCountIcon = Hud<MyGUIIcon>("icon_lives", Align.TopLeft, new Vector2(200, 200), new Vector2(40, 40));
+		game.playerScoreIcon = Icon("icon_score", Align.TopRight, new Vector2(180, 20));
+		game.difficultyLevelIcon = Icon("icon_level", Align.TopLeft, new Vector2(200, 20));
+		game.cannonAmmoCountIcon = Icon("icon_ammo", Align.TopLeft, new Vector2(200, 80));
+		game.rocketAmmoCountIcon = Icon("icon_missiles", Align.TopLeft, new Vector2(200, 140));
+		game.livesCountIcon = Icon("icon_lives", Align.TopLeft, new Vector2(200, 200));
 		game.tutorialContent = new Texture2D[24];
 		for (int t = 0; t < game.tutorialContent.Length; t++)
 			game.tutorialContent[t] = new Texture2D(128, 128) { name = "tutorial_" + (t + 1) };
@@ -297,12 +294,12 @@ public static class Program
 		}
 		Player player = ship.AddComponent<Player>();
 		player.model = Part(ship, "Model", Vector3.zero, Art("player_ship"));
-		player.controllerButton = Hud<GUIButton>("button_controller", Align.DownLeft, new Vector2(60, 60), new Vector2(300, 300));
-		player.thrustButton = Hud<GUIButton>("button_thrust", Align.DownLeft, new Vector2(380, 60), new Vector2(120, 300));
-		player.fireButton = Hud<GUIButton>("button_fire", Align.DownRight, new Vector2(60, 60), new Vector2(180, 180));
-		player.rocketButton = Hud<GUIButton>("button_missile", Align.DownRight, new Vector2(60, 260), new Vector2(140, 140));
-		player.forceSphereButton = Hud<GUIButton>("button_shield", Align.DownRight, new Vector2(260, 60), new Vector2(140, 140));
-		player.menuButton = Hud<GUIButton>("button_menu", Align.TopLeft, new Vector2(40, 40), new Vector2(120, 100));
+		player.controllerButton = Button("button_controller", Align.DownLeft, new Vector2(60, 60), new Vector2(300, 300));
+		player.thrustButton = Button("button_thrust", Align.DownLeft, new Vector2(380, 60), new Vector2(120, 300));
+		player.fireButton = Button("button_fire", Align.DownRight, new Vector2(60, 60), new Vector2(180, 180));
+		player.rocketButton = Button("button_missile", Align.DownRight, new Vector2(60, 260), new Vector2(140, 140));
+		player.forceSphereButton = Button("button_shield", Align.DownRight, new Vector2(260, 60), new Vector2(140, 140));
+		player.menuButton = Button("button_menu", Align.TopLeft, new Vector2(40, 40), new Vector2(120, 100));
 		player.crosshair = ScriptableObject.CreateInstance<Crosshair>();
 		player.crosshair.crosshairMaterial = Art("crosshair");
 		player.lockAlarm = ScriptableObject.CreateInstance<Alarm>();

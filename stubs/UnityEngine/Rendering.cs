@@ -131,13 +131,6 @@ namespace UnityEngine
 			left = clip == null ? 0 : loop ? float.MaxValue : clip.length;
 		}
 
-		public void Stop()
-		{
-			left = 0;
-			shots.Clear();
-			shotsLeft.Clear();
-		}
-
 		public void Pause() { paused = true; }
 		public void UnPause() { paused = false; }
 

@@ -97,7 +97,6 @@ namespace UnityEngine
 		internal static KeyCode keyDown;
 
 		public static Touch[] touches { get { return _touches; } }
-		public static int touchCount { get { return _touches.Length; } }
 		public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && keyDown == key; }
 	}
 }
