@@ -97,7 +97,6 @@ namespace UnityEngine
 			pendingKey = KeyCode.None;
 			SceneLoop.Frame();
 			Input.keyDown = KeyCode.None;
-			click = typed = null;
 		}
 
 		public static void Wait(float seconds)
@@ -129,6 +128,7 @@ namespace UnityEngine
 			click = caption;
 			Frame();
 			bool clicked = click == null;
+			click = null;
 			Frame();
 			return clicked;
 		}
@@ -138,6 +138,7 @@ namespace UnityEngine
 		{
 			typed = text;
 			Frame();
+			typed = null;
 			Frame();
 		}
 
