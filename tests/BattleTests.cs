@@ -55,7 +55,7 @@ public class BattleTests
 		First(Command.D, false).ApplyDamage(1000, null);
 		Game.Run("wait 2.1");
 		Assert.DoesNotContain(bonuses, b => b._gameObcect.activeSelf);
-		PlayTests.Enemy(30).ApplyDamage(1000, Player._unit);
+		PlayTests.Enemy(0, 30).ApplyDamage(1000, Player._unit);
 		Game.Run("wait 2.1");
 		Bonus dropped = bonuses.Single(b => b._gameObcect.activeSelf);
 

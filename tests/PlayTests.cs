@@ -4,12 +4,12 @@ using Xunit;
 
 public class PlayTests
 {
-	/// <summary>A D fighter held still ahead of the player.</summary>
-	internal static Unit Enemy(float distance)
+	/// <summary>The D fighter held still at a point in the player's own axes.</summary>
+	internal static Unit Enemy(float x, float z, int index = 0)
 	{
-		Unit enemy = Unit.units.First(u => u.command == Command.D && !u.isStatic);
+		Unit enemy = Unit.units.Where(u => u.command == Command.D && !u.isStatic).ElementAt(index);
 		enemy.GetComponent<AIFighter>().enabled = false;
-		enemy._transform.position = Player._transform.position + Player._transform.forward * distance;
+		enemy._transform.position = Player._transform.TransformPoint(x, 0, z);
 		enemy._rigidbody.velocity = Vector3.zero;
 		enemy._rigidbody.angularVelocity = Vector3.zero;
 		return enemy;
@@ -35,11 +35,11 @@ public class PlayTests
 	{
 		Game.Start();
 		Game.Play();
-		Unit enemy = Enemy(30);
+		Unit enemy = Enemy(2.5f, 30);
 		Game.Run("touch 1770 150 10", "wait 0.5");
 		Assert.Equal(49, Player._cannon.ammoCount);
 		Assert.True(Game.Shows("hud text \"49\""));
-		Assert.True(enemy.health < 100);
+		Assert.Equal(100 - 50 * (0.5f + 0.5f / 16), enemy.health, 2);
 		Assert.Equal(100 - enemy.health, GameManager.playerScore, 2);
 	}
 
@@ -48,7 +48,7 @@ public class PlayTests
 	{
 		Game.Start();
 		Game.Play();
-		Unit enemy = Enemy(40);
+		Unit enemy = Enemy(0, 40);
 		Game.Run("wait 0.2");
 		Assert.True(Game.Shows("hud lock_alarm"));
 		Game.Run("touch 1790 330", "wait 1.5");
@@ -68,6 +68,8 @@ public class PlayTests
 		Assert.Equal(100 - 40 * 0.25f * (0.5f + 0.5f / 16), Player._unit.health, 3);
 		Game.Run("wait 10");
 		Assert.False(shield.activated);
+		Game.Run("wait 10");
+		Assert.InRange(shield.energy, 0.3f, 0.36f);
 	}
 
 	[Fact]
@@ -98,5 +100,15 @@ public class PlayTests
 		foreach (string item in new[] { "text \"000000\"", "text \"01\"", "text \"50\"", "text \"05\"", "text \"3\"", "crosshair", "lock_frame", "marker_red", "marker_blue" })
 			Assert.Contains(screen, l => l.StartsWith("hud " + item));
 		Assert.DoesNotContain(screen, l => l.StartsWith("hud lock_alarm"));
+
+		Enemy(0, 50, 0);
+		Enemy(0, -50, 1);
+		Enemy(-30, -50, 2);
+		Game.Run("wait 0.1");
+		var centres = Game.Screen().Where(l => l.StartsWith("hud marker_red")).Select(l => l.Split('(', ')')[1].Split(' ').Select(float.Parse).ToArray())
+			.Select(r => new Vector2(r[0] + r[2] / 2, r[1] + r[3] / 2)).ToList();
+		Assert.Equal(3, centres.Count);
+		Assert.Single(centres, c => Mathf.Abs(c.x - 960) < 60 && Mathf.Abs(c.y - 540) < 60);
+		Assert.Equal(2, centres.Count(c => c.x <= 32 || c.x >= 1888 || c.y <= 32 || c.y >= 1048));
 	}
 }

@@ -64,6 +64,24 @@ public class RulesTests
 	}
 
 	[Fact]
+	public void GetTargetTakesTheCheapestLiveEnemyByDistanceAngleAndAttackers()
+	{
+		Game.Start();
+		Unit[] a = Unit.units.Where(u => u.command == Command.A && !u.isStatic).ToArray();
+		Unit fighter = FightersD()[0];
+		fighter._transform.position = new Vector3(0, 300, 0);
+		fighter._transform.rotation = Quaternion.identity;
+		a[0]._transform.position = new Vector3(0, 300, 100);
+		a[1]._transform.position = new Vector3(0, 300, -60);
+		a[2]._transform.position = new Vector3(0, 300, 1000);
+		Assert.Equal(a[0], fighter.GetTarget());
+		a[0].enemyCount = 1;
+		Assert.Equal(a[1], fighter.GetTarget());
+		a[1].destroyed = true;
+		Assert.Equal(a[0], fighter.GetTarget());
+	}
+
+	[Fact]
 	public void GetVictimTakesTheNearestEnemyOnTheLineOfFireShortOfObstacles()
 	{
 		Game.Start();
