@@ -70,7 +70,7 @@ namespace UnityEngine
 				float d2 = oc.sqrMagnitude - along * along;
 				float r2 = s.radius * s.radius;
 				if (d2 > r2) continue;
-				float t = along - Mathf.Pow(r2 - d2, 0.5f);
+				float t = along - (float)System.Math.Sqrt(r2 - d2);
 				if (t < 0) t = oc.sqrMagnitude <= r2 ? 0 : float.MaxValue;
 				if (t <= maxDistance && t < hitInfo.distance)
 				{
