@@ -197,10 +197,18 @@ public static class Program
 	static GameObject Turret(string name, Command command, Vector3 position, Explosion explosion, AudioClip shot, bool active)
 	{
 		GameObject go = Place(name, position, Vector3.forward);
+		go.layer = obstacleLayer;
 		UnitOn(go, command, explosion, 3).isStatic = true;
 		Part(go, "Model", Vector3.zero, Art("turret_" + command));
 		go.AddComponent<Turret>().weapon = Gun(go, explosion, shot, new Vector3(0, 0, 3.5f));
 		go.SetActive(active);
+		return go;
+	}
+
+	static GameObject Placed(GameObject prefab, Vector3 position, Vector3 forward)
+	{
+		GameObject go = (GameObject)GameObject.Instantiate(prefab, position, Quaternion.LookRotation(forward));
+		go.SetActive(false);
 		return go;
 	}
 
@@ -334,7 +342,7 @@ public static class Program
 		for (int m = 0; m < 4; m++)
 			bombs.bombsInstances[m] = Part(mines, "Mine", new Vector3(m % 2 * 6 - 3, 0, m / 2 * 6 - 3), Art("mine")).transform;
 
-		// Fifteen inactive entries in each list, woken one at a time as the level rises.
+		// Fifteen inactive fighters and turrets of each side, woken one at a time as the level rises.
 		difficulty.dynamicUnitsA = new List<GameObject>();
 		difficulty.staticUnitsA = new List<GameObject>();
 		difficulty.dynamicUnitsD = new List<GameObject>();
@@ -342,8 +350,8 @@ public static class Program
 		for (int u = 0; u < 15; u++)
 		{
 			float x = u * 20 - 140;
-			difficulty.dynamicUnitsA.Add(SpawnPoint("SpawnA" + (u + 3), new Vector3(x, 20, -170), Vector3.forward, fighterA, false).gameObject);
-			difficulty.dynamicUnitsD.Add(SpawnPoint("SpawnD" + (u + 3), new Vector3(x, 20, 170), -Vector3.forward, fighterD, false).gameObject);
+			difficulty.dynamicUnitsA.Add(Placed(fighterA, new Vector3(x, 20, -170), Vector3.forward));
+			difficulty.dynamicUnitsD.Add(Placed(fighterD, new Vector3(x, 20, 170), -Vector3.forward));
 			difficulty.staticUnitsA.Add(Turret("TurretA" + u, Command.A, new Vector3(x, -20, -110), explosion, shot, false));
 			difficulty.staticUnitsD.Add(Turret("TurretD" + (u + 1), Command.D, new Vector3(x, -20, 110), explosion, shot, false));
 		}

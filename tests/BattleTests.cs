@@ -34,15 +34,19 @@ public class BattleTests
 
 		First(Command.A, false).ApplyDamage(1000, null);
 		Unit turret = First(Command.D, true);
-		turret.ApplyDamage(1000, null);
-		Game.Run("wait 2.1");
+		Player._transform.position = turret._transform.position + new Vector3(0, 0, -35);
+		Player._transform.rotation = Quaternion.identity;
+		Game.Run("touch 1770 150 75", "wait 1.5");
+		Assert.Equal(0, turret.health);
+		Game.Until(() => !turret._gameObject.activeSelf, 2.1f);
+		float gone = Time.realtimeSinceStartup;
+		Player._transform.position = new Vector3(0, 0, -150);
+		Player._transform.rotation = Quaternion.LookRotation(-Vector3.forward);
 		Assert.Equal(1, GameManager.CommandDScore);
 		Assert.Equal(2, GameManager.CommandAScore);
-		Assert.False(turret._gameObject.activeSelf);
-		Game.Run("wait 9");
-		Assert.False(turret._gameObject.activeSelf);
-		Game.Run("wait 1.1");
-		Assert.True(turret._gameObject.activeSelf);
+		Assert.Equal(turret.maxHealth, GameManager.playerScore, 3);
+		Game.Until(() => turret._gameObject.activeSelf, 11);
+		Assert.InRange(Time.realtimeSinceStartup - gone, 9.9f, 10.1f);
 		Assert.Equal(turret.maxHealth, turret.health);
 	}
 
@@ -56,8 +60,11 @@ public class BattleTests
 		Game.Run("wait 2.1");
 		Assert.DoesNotContain(bonuses, b => b._gameObcect.activeSelf);
 		PlayTests.Enemy(0, 30).ApplyDamage(1000, Player._unit);
-		Game.Run("wait 2.1");
+		Game.Until(() => bonuses.Any(b => b._gameObcect.activeSelf), 2.1f);
 		Bonus dropped = bonuses.Single(b => b._gameObcect.activeSelf);
+		var screen = Game.Screen();
+		string spot = screen.Single(l => l.StartsWith("world bonus_")).Split(')')[0].Split('(')[1];
+		Assert.Contains(screen, l => l.StartsWith("world explosion (" + spot + ")"));
 
 		Player._cannon.ammoCount = 95;
 		Player._rocketLauncher.ammoCount = 1;
@@ -110,13 +117,23 @@ public class BattleTests
 		Game.Start();
 		Game.Play();
 		DifficultyManager difficulty = DifficultyManager.manager;
+		List<GameObject>[] lists = { difficulty.dynamicUnitsA, difficulty.staticUnitsA, difficulty.dynamicUnitsD, difficulty.staticUnitsD };
+		List<GameObject> asleep = lists.SelectMany(l => l).ToList();
+		Player._unit.ApplyDamage(1000, null);
+		Game.Until(() => Player._unit.livesCount == 2, 2.1f);
 		GameManager.playerScore = 151;
 		Game.Run("wait 0.1");
 		Assert.Equal(2, difficulty.level);
-		Assert.True(Game.Shows("hud text \"02\""));
-		foreach (List<GameObject> list in new[] { difficulty.dynamicUnitsA, difficulty.staticUnitsA, difficulty.dynamicUnitsD, difficulty.staticUnitsD })
+		foreach (List<GameObject> list in lists)
 			Assert.Equal(14, list.Count);
-		Assert.Equal(11, Unit.units.Count);
+		List<GameObject> woken = asleep.Where(o => o.activeSelf).ToList();
+		Assert.Equal(4, woken.Count);
+		Vector3[] places = woken.Select(o => o.transform.position).ToArray();
+		Game.Until(() => GameManager.gameState == GameState.StartDialog, 1.1f);
+		Assert.True(Game.Shows("You are ready?!"));
+		Assert.Equal(2, woken.Count(o => o.GetComponent<AIFighter>() != null && (o.transform.position - places[woken.IndexOf(o)]).magnitude > 5));
+		Game.Run("click GOOO!!!", "wait 1.2");
+		Assert.True(Game.Shows("hud text \"02\""));
 		Unit target = First(Command.D, true);
 		target.ApplyDamage(16, null);
 		Assert.Equal(100 - 16 * (0.5f + 0.5f * 2 / 16), target.health, 3);
