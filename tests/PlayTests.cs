@@ -25,7 +25,7 @@ public class PlayTests
 		Assert.True(Player._unit._rigidbody.velocity.magnitude > 5);
 		Assert.True(Player._transform.position.z > start.z + 2);
 		Assert.True(Player._transform.forward.x > 0.3f);
-		Assert.True(Player._player.GetComponent<PlayerShipPhysics>().engineJets[0].alpha > 0.9f);
+		Assert.Equal(2, Game.Screen().Count(l => l.StartsWith("world jet ")));
 		Assert.True(Vector3.Distance(CameraControl._transform.position, Player._transform.position) < 8);
 		Assert.True(Vector3.Angle(CameraControl._transform.up, Player._transform.up) > 1);
 	}
@@ -63,11 +63,11 @@ public class PlayTests
 		Game.Play();
 		ForceSphere shield = Player._unit.forceSphere;
 		Game.Run("touch 1590 130", "wait 0.1");
-		Assert.True(shield.activated);
+		Assert.True(Game.Shows("world force_field"));
 		Player._unit.ApplyDamage(40, null);
 		Assert.Equal(100 - 40 * 0.25f * (0.5f + 0.5f / 16), Player._unit.health, 3);
 		Game.Run("wait 10");
-		Assert.False(shield.activated);
+		Assert.False(Game.Shows("world force_field"));
 		Game.Run("wait 10");
 		Assert.InRange(shield.energy, 0.3f, 0.36f);
 	}
@@ -100,6 +100,9 @@ public class PlayTests
 		foreach (string item in new[] { "text \"000000\"", "text \"01\"", "text \"50\"", "text \"05\"", "text \"3\"", "crosshair", "lock_frame", "marker_red", "marker_blue" })
 			Assert.Contains(screen, l => l.StartsWith("hud " + item));
 		Assert.DoesNotContain(screen, l => l.StartsWith("hud lock_alarm"));
+		Assert.Contains(screen, l => l.StartsWith("world player_ship (960 3"));
+		foreach (string item in new[] { "fighter_D", "turret_D", "mine" })
+			Assert.Contains(screen, l => l.StartsWith("world " + item));
 
 		Enemy(0, 50, 0);
 		Enemy(0, -50, 1);

@@ -142,19 +142,31 @@ namespace UnityEngine
 			Frame();
 		}
 
-		/// <summary>The GUI drawn in the last frame, the HUD objects shown and the sounds playing.</summary>
+		/// <summary>The GUI drawn in the last frame, the HUD objects shown, what the scene's camera sees and the sounds playing.</summary>
 		public static List<string> Screen()
 		{
 			List<string> lines = new List<string>();
 			lines.Add(string.Format(CultureInfo.InvariantCulture, "time {0:F2} s, time scale {1}", Time.time, Time.timeScale));
 			foreach (Element e in drawn)
 				lines.Add(string.Format("{0} \"{1}\" {2}", e.kind, Short(e.text), e.rect));
+			Camera camera = null;
+			foreach (GameObject go in SceneLoop.Objects)
+				if (camera == null && !go.asset && go.activeInHierarchy) camera = go.GetComponent<Camera>();
+			List<string> world = new List<string>();
 			foreach (GameObject go in SceneLoop.Objects)
 			{
-				if (go.asset || !go.activeInHierarchy || go.layer != HUDLayer) continue;
+				if (go.asset || !go.activeInHierarchy) continue;
 				TextMesh text = go.GetComponent<TextMesh>();
 				MeshRenderer renderer = go.GetComponent<MeshRenderer>();
 				if (renderer == null || !renderer.enabled) continue;
+				if (go.layer != HUDLayer)
+				{
+					Vector3 s = camera == null ? Vector3.zero : camera.WorldToScreenPoint(go.transform.position);
+					if (s.z > 0 && s.x >= 0 && s.x <= UnityEngine.Screen.width && s.y >= 0 && s.y <= UnityEngine.Screen.height)
+						world.Add(string.Format(CultureInfo.InvariantCulture, "world {0} ({1:F0} {2:F0}) {3:F0}", renderer.material == null ? "?" : renderer.material.name,
+							s.x, s.y, (go.transform.position - camera.transform.position).magnitude));
+					continue;
+				}
 				if (text != null)
 				{
 					lines.Add(string.Format("hud text \"{0}\" at ({1:F0} {2:F0})", text.text, go.transform.position.x, go.transform.position.y));
@@ -173,6 +185,7 @@ namespace UnityEngine
 				Vector3 o = go.transform.position;
 				lines.Add(string.Format("hud {0} {1}", renderer.material == null ? "?" : renderer.material.name, new Rect(o.x + min.x, o.y + min.y, max.x - min.x, max.y - min.y)));
 			}
+			lines.AddRange(world);
 			foreach (AudioSource source in SceneLoop.Sources())
 				foreach (AudioClip clip in source.Playing()) lines.Add("sound " + clip.name);
 			return lines;
