@@ -10,11 +10,13 @@ public class BattleTests
 		return Unit.units.First(u => u.command == command && u.isStatic == isStatic && u != Player._unit);
 	}
 
-	static void Hold(Unit unit, Vector3 position)
+	/// <summary>The fighter held still at a point, its AI off.</summary>
+	internal static void Hold(Unit unit, Vector3 position)
 	{
-		if (unit.GetComponent<AIFighter>() != null) unit.GetComponent<AIFighter>().enabled = false;
+		unit.GetComponent<AIFighter>().enabled = false;
 		unit._transform.position = position;
 		unit._rigidbody.velocity = Vector3.zero;
+		unit._rigidbody.angularVelocity = Vector3.zero;
 	}
 
 	[Fact]
@@ -34,8 +36,7 @@ public class BattleTests
 
 		First(Command.A, false).ApplyDamage(1000, null);
 		Unit turret = First(Command.D, true);
-		Player._transform.position = turret._transform.position + new Vector3(0, 0, -35);
-		Player._transform.rotation = Quaternion.identity;
+		RulesTests.Face(turret._transform.position + new Vector3(0, 0, -35));
 		Game.Run("touch 1770 150 75", "wait 1.5");
 		Assert.Equal(0, turret.health);
 		Game.Until(() => !turret._gameObject.activeSelf, 2.1f);

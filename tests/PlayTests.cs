@@ -8,10 +8,7 @@ public class PlayTests
 	internal static Unit Enemy(float x, float z, int index = 0)
 	{
 		Unit enemy = Unit.units.Where(u => u.command == Command.D && !u.isStatic).ElementAt(index);
-		enemy.GetComponent<AIFighter>().enabled = false;
-		enemy._transform.position = Player._transform.TransformPoint(x, 0, z);
-		enemy._rigidbody.velocity = Vector3.zero;
-		enemy._rigidbody.angularVelocity = Vector3.zero;
+		BattleTests.Hold(enemy, Player._transform.TransformPoint(x, 0, z));
 		return enemy;
 	}
 

@@ -10,7 +10,7 @@ public class RulesTests
 		return Unit.units.Where(u => u.command == Command.D && !u.isStatic).ToArray();
 	}
 
-	static void Face(Vector3 position)
+	internal static void Face(Vector3 position)
 	{
 		Player._transform.position = position;
 		Player._transform.rotation = Quaternion.identity;
