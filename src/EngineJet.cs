@@ -9,6 +9,7 @@ public class EngineJet : MonoBehaviour
 	public float alpha;
 	static Color[] vertexColors;
 	static Color vertexColor;
+	static float lastAlpha;
 	static Vector3 eulerAngles;
 	
 	public float enableTime = 0.75f;
@@ -44,6 +45,7 @@ public class EngineJet : MonoBehaviour
 	/// </summary>
 	void UpdateEvent()
 	{
+		lastAlpha = alpha;
 		if(accelerate) alpha += Time.deltaTime / enableTime;
 		else alpha -= Time.deltaTime / enableTime;
 		accelerate = false;
@@ -51,8 +53,8 @@ public class EngineJet : MonoBehaviour
 		alpha = Mathf.Max(0, Mathf.Min(1, alpha));
 		mr.enabled = alpha > 0;
 		
-		// Skips rewriting mesh colours when fully on or fully off.
-		if(alpha == 0 || alpha == 1) return;
+		// Skips rewriting mesh colours while it stays fully on or fully off.
+		if(alpha == lastAlpha) return;
 		ApplyAlpha();
 	}
 }

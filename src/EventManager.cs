@@ -48,6 +48,7 @@ public static class EventManager
 	
 	static float gameTime = 0.0f;
 	static List<DeferredAction> deferredActions = new List<DeferredAction>(32);
+	static DeferredAction deferredAction;
 	
 	/// <summary>
 	/// Uses its own clock advanced by deltaTime, so delays pause whenever this is not called.
@@ -60,9 +61,10 @@ public static class EventManager
 		{
 			if(gameTime >= deferredActions[a].time)
 			{
-				deferredActions[a].action();
+				deferredAction = deferredActions[a];
 				deferredActions.RemoveAt(a);
 				a--;
+				deferredAction.action();
 			}
 		}
 	}

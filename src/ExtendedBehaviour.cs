@@ -27,9 +27,10 @@ public class ExtendedBehaviour : MonoBehaviour
 	
 	protected void CallActions(string actionName)
 	{
-		if(actions.TryGetValue(actionName, out _actions))
-			for(int a = 0 ; a < _actions.Count ; a++)
-				_actions[a]();
+		List<System.Action> called;
+		if(actions.TryGetValue(actionName, out called))
+			for(int a = 0 ; a < called.Count ; a++)
+				called[a]();
 	}
 	
 	protected void ClearActions()

@@ -173,7 +173,7 @@ public class GameManager : MonoBehaviour
         timeleft -= Time.deltaTime;
         // Time.timeScale is 0 while paused, so paused frames add nothing. The counter only runs in
         // GameProcess, where StartGame has set the scale back to 1.
-        accum += Time.timeScale / Time.deltaTime;
+        accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
         ++frames;
 
         if (timeleft <= 0.0) 

@@ -35,8 +35,8 @@ public class Unit : ExtendedBehaviour
     public static List<Unit> deadStaticUnits = new List<Unit>(50);
 
     /// <summary>
-    /// Row is the asking side and column the other side, and the table is symmetric. A and D are
-    /// hostile to everyone except themselves, while B and C are neutral to each other.
+    /// Row is the asking side and column the other side, and the table is symmetric. D is hostile
+    /// to everyone else, A to C and D, while B is neutral to A and C.
     /// </summary>
     public static Relation[,] CommandsRelations = new Relation[,] { 
         {Relation.Friendly, Relation.Neutral,  Relation.Hostile,  Relation.Hostile },
@@ -302,7 +302,8 @@ public class Unit : ExtendedBehaviour
         unitsActive = active;
         for (int i = 0; i < units.Count; i++)
         {
-            if (units[i] != Player._unit)
+            // A dead static unit stays hidden until UpdateDeadUnits brings it back.
+            if (units[i] != Player._unit && !deadStaticUnits.Contains(units[i]))
             {
                 units[i]._gameObject.SetActive(active);
             }
@@ -423,8 +424,8 @@ public class Unit : ExtendedBehaviour
         return resultPosition;
     }
 
-    private static Transform detectedUnitTransform;
-    private static Unit detectedUnit;
+    private Transform detectedUnitTransform;
+    private Unit detectedUnit;
     private static Vector3 directionToUnit;
     private static float angle;
     private static float unitDifficulty;

@@ -189,15 +189,15 @@ public class CommandSpawnPoints
 	private static int count;
 	private static int index;
     /// <summary>
-    /// Up to 20 random tries, with repeats allowed, so null can come back even when a point is
-    /// free. An empty list makes Random.Range return 0, and indexing it throws.
+    /// Tries every point once from a random one on, so null comes back only when none is free.
     /// </summary>
     public UnitSpawnPoint GetAvailableSpawnPoint()
     {
 		count = spawnPoints.Count;
-        for (int i = 0; i < 20; i++)
+		index = Random.Range(0, count);
+        for (int i = 0; i < count; i++)
         {
-            index = Random.Range(0, count);
+            index = (index + 1) % count;
             if (spawnPoints[index].isAvailable)
             {
                 return spawnPoints[index];

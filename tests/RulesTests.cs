@@ -48,6 +48,36 @@ public class RulesTests
 		Assert.Equal(new[] { 1, 2 }, calls);
 		Game.Run("wait 0.5");
 		Assert.Equal(new[] { 1, 2, 3 }, calls);
+		EventManager.DeferredCall(EventManager.ClearDeferredActions, 0.1f);
+		EventManager.DeferredCall(() => calls.Add(4), 0.5f);
+		Game.Run("wait 1");
+		Assert.Equal(new[] { 1, 2, 3 }, calls);
+	}
+
+	[Fact]
+	public void EveryDestroyActionIsHeardWhenOneRegistersOnAnotherUnit()
+	{
+		Game.Start();
+		Game.Play();
+		Unit fighter = FightersD()[0];
+		List<int> heard = new List<int>();
+		fighter.RegisterAction("Destroy", () => { heard.Add(1); Unit.units.First(u => u.isStatic).RegisterAction("Destroy", () => heard.Add(3)); });
+		fighter.RegisterAction("Destroy", () => heard.Add(2));
+		fighter.ApplyDamage(1000, null);
+		Game.Run("wait 2.1");
+		Assert.Equal(new[] { 1, 2 }, heard);
+	}
+
+	[Fact]
+	public void ASideFindsItsOneFreeSpawnPointAmongMany()
+	{
+		Game.Start();
+		CommandSpawnPoints d = UnitSpawnPoint.commands.First(c => c.command == Command.D);
+		UnitSpawnPoint free = d.spawnPoints[2];
+		d.spawnPoints[0].isAvailable = d.spawnPoints[1].isAvailable = false;
+		free.isAvailable = true;
+		while (d.spawnPoints.Count < 30) d.Add(d.spawnPoints[0]);
+		for (int i = 0; i < 20; i++) Assert.Equal(free, d.GetAvailableSpawnPoint());
 	}
 
 	[Fact]
@@ -117,6 +147,8 @@ public class RulesTests
 		d[1]._transform.position = new Vector3(10, 0, 50);
 		d[2]._transform.position = new Vector3(0, 0, -50);
 		Assert.Equal(d[0]._transform, Player._unit.DetectUnit(150, 20, false));
+		d[1]._transform.rotation = Quaternion.identity;
+		Assert.Null(d[1].DetectUnit(150, 20, true));
 		d[0]._transform.position = new Vector3(0, 0, 160);
 		Player._unit.DetectUnit(150, 20, false);
 		Assert.Equal(d[1]._transform, Player._unit.DetectUnit(150, 20, false));
