@@ -5,7 +5,7 @@ using UnityEngine;
 public class CacheableObject : MonoBehaviour
 {
 	[HideInInspector]
-	public GameObject _gameObcect;
+	public GameObject _gameObject;
 	[HideInInspector]
 	public Transform _transform;
 	[HideInInspector]
@@ -13,9 +13,9 @@ public class CacheableObject : MonoBehaviour
 	
 	void Awake()
 	{
-		_gameObcect = gameObject;
+		_gameObject = gameObject;
 		// A fresh instance stays hidden until Activate.
-		_gameObcect.SetActive(false);
+		_gameObject.SetActive(false);
 		_transform = transform;
 		AwakeObject();
 	}
@@ -24,7 +24,7 @@ public class CacheableObject : MonoBehaviour
 	{
 		_transform.position = position;
 		_transform.rotation = rotation;
-		_gameObcect.SetActive(true);
+		_gameObject.SetActive(true);
 		// Callbacks are registered only while active. Activate and Deactivate must alternate or a
 		// handler gets registered twice.
 		EventManager.RegisterAction(UpdateEvent, GameActionType.DynamicUpdate);
@@ -37,7 +37,7 @@ public class CacheableObject : MonoBehaviour
 		EventManager.UnregisterAction(UpdateEvent, GameActionType.DynamicUpdate);
 		EventManager.UnregisterAction(FixedUpdateEvent, GameActionType.DynamicFixedUpdate);
 		CacheManager.ReportThatFree(this);
-		_gameObcect.SetActive(false);
+		_gameObject.SetActive(false);
 		DeactivateObject();
 	}
 

@@ -59,10 +59,10 @@ public class BattleTests
 		List<Bonus> bonuses = GameManager.instance.GetComponent<CacheManager>().collections.SelectMany(c => c.objects).OfType<Bonus>().ToList();
 		First(Command.D, false).ApplyDamage(1000, null);
 		Game.Run("wait 2.1");
-		Assert.DoesNotContain(bonuses, b => b._gameObcect.activeSelf);
+		Assert.DoesNotContain(bonuses, b => b._gameObject.activeSelf);
 		PlayTests.Enemy(0, 30).ApplyDamage(1000, Player._unit);
-		Game.Until(() => bonuses.Any(b => b._gameObcect.activeSelf), 2.1f);
-		Bonus dropped = bonuses.Single(b => b._gameObcect.activeSelf);
+		Game.Until(() => bonuses.Any(b => b._gameObject.activeSelf), 2.1f);
+		Bonus dropped = bonuses.Single(b => b._gameObject.activeSelf);
 		var screen = Game.Screen();
 		string spot = screen.Single(l => l.StartsWith("world bonus_")).Split(')')[0].Split('(')[1];
 		Assert.Contains(screen, l => l.StartsWith("world explosion (" + spot + ")"));
@@ -84,9 +84,9 @@ public class BattleTests
 		Assert.Equal(6, Player._rocketLauncher.ammoCount);
 		Assert.Equal(9, Player._unit.livesCount);
 		Assert.Equal(Player._unit.maxHealth, Player._unit.health);
-		Assert.True(dropped._gameObcect.activeSelf);
+		Assert.True(dropped._gameObject.activeSelf);
 		Game.Run("wait 15");
-		Assert.False(dropped._gameObcect.activeSelf);
+		Assert.False(dropped._gameObject.activeSelf);
 	}
 
 	[Fact]
