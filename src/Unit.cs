@@ -60,7 +60,7 @@ public class Unit : ExtendedBehaviour
     public bool destroyed;
     private static float damageScale;
     private static float resultDamage;
-    private Unit lastAgressor;
+    private Unit lastAggressor;
     private float deadTime;
 
     void Awake()
@@ -166,7 +166,7 @@ public class Unit : ExtendedBehaviour
         // change who gets the kill bonus.
         if (health > 0)
         {
-            lastAgressor = unit;
+            lastAggressor = unit;
         }
         health = Mathf.Max(0, health - resultDamage);
 
@@ -188,7 +188,7 @@ public class Unit : ExtendedBehaviour
         CacheManager.Create(explosion, _transform.position, _transform.rotation);
 
         // Only kills by the player drop a bonus.
-        if (lastAgressor == Player._unit)
+        if (lastAggressor == Player._unit)
         {
             CacheManager.Create(BonusesManager.GetRandomBonus(), transform.position, Random.rotation);
         }
@@ -382,7 +382,7 @@ public class Unit : ExtendedBehaviour
     private static Vector3 resultPosition;
     private static Vector3 v, v1, v2;
     private static RaycastHit hit;
-    public Vector3 GetVictim(Transform startPoint, float fireDistance, float exolosionRadius, LayerMask raycastMask, out float explosionDelay)
+    public Vector3 GetVictim(Transform startPoint, float fireDistance, float explosionRadius, LayerMask raycastMask, out float explosionDelay)
     {
         rayLength = fireDistance;
         explosionDelay = 1;
@@ -413,7 +413,7 @@ public class Unit : ExtendedBehaviour
                 // fireDistance, and stays 1 when there is no such enemy.
                 victimDifficulty = m1 / rayLength;
 
-                if (victimDifficulty < victimMinDifficulty && m1 >= 2 * exolosionRadius && m2 <= exolosionRadius)
+                if (victimDifficulty < victimMinDifficulty && m1 >= 2 * explosionRadius && m2 <= explosionRadius)
                 {
                     victimMinDifficulty = victimDifficulty;
                     resultPosition = rayStart + v1;
