@@ -390,7 +390,7 @@ public class Unit : ExtendedBehaviour
         rayDirection = startPoint.forward;
         // The aim distance is shortened to the first obstacle hit, so enemies behind a wall are
         // ignored.
-        if (Physics.Raycast(rayStart, rayDirection, out hit, fireDistance, (int)raycastMask))
+        if (Physics.Raycast(rayStart, rayDirection, out hit, fireDistance, raycastMask))
         {
             rayLength = Vector3.Distance(rayStart, hit.point);
         }
