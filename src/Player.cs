@@ -107,7 +107,7 @@ public class Player : MonoBehaviour
 		livesLabel.visible = visible;
 	}
 
-	public void Ressurection()
+	public void Resurrection()
 	{
 		_cannon.ResetAmmo();
 		forceSphere.ResetEnergy();

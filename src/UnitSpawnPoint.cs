@@ -155,7 +155,7 @@ public class UnitSpawnPoint : MonoBehaviour
 		GameManager.SetGUIVisible(false);
 		EventManager.UpdateAllControllers();
 		CameraControl._cameraControl.ResetPosition();
-		player.Ressurection();
+		player.Resurrection();
 		if (GameManager.gameState == GameState.GameProcess)
 		{
 			GameManager.GoToStartDialog();
